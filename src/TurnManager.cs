@@ -1,0 +1,11 @@
+public class TurnManager
+{
+	public enum TurnPhases
+	{
+		Movement,
+		Attack,
+		Utility,
+	}
+
+	public static Player CurrentPlayer;
+}

@@ -1,0 +1,10 @@
+public class UIManager
+{
+	public enum GameState
+	{
+		MainMenu,
+		Battle,
+	}
+
+	public static GameState CurrentState;
+}
