@@ -309,9 +309,8 @@ public class Power
 		else if (p is IfHealthEffect)
 		{
 			var dam = p as IfHealthEffect;
-			var ppp = dam.Percentage;
-			generatedToolTip += string.Format("若目标生命值{0} {1}，则\n", dam.Type, ppp);
-			foreach (var pp in (p as IfHealthEffect).Effects)
+			generatedToolTip += string.Format("若目标生命值{0} {1}，则\n", dam.Type, dam.Percentage);
+			foreach (var pp in dam.Effects)
 			{
 				getEffectToolTip(pp,p);
 			}
@@ -460,7 +459,7 @@ public class Power
 					}
 				}
 			}
-			foreach (var pp in (p as IfHealthEffect).Effects)
+			foreach (var pp in health.Effects)
 			{
 				getMiscUpgradeCount(pp, upgradeList);
 			}
@@ -472,7 +471,7 @@ public class Power
 			{
 				upgradeList.Add(upgrade.UpgradeNo);
 			}
-			foreach (var pp in (p as IfUpgradeEffect).Effects)
+			foreach (var pp in upgrade.Effects)
 			{
 				getMiscUpgradeCount(pp, upgradeList);
 			}
