@@ -299,57 +299,57 @@ public class Power
 		}
 		else if (p is IfRaceEffect)
 		{
-			var dam = p as IfRaceEffect;
-			generatedToolTip += "若目标为" + dam.RaceToHit.ToStringFast() + "则\n";
-			foreach (var pp in dam.Effects)
+			var race = p as IfRaceEffect;
+			generatedToolTip += "若目标为" + race.RaceToHit.ToStringFast() + "则\n";
+			foreach (var pp in race.Effects)
 			{
 				getEffectToolTip(pp,p);
 			}
 		}
 		else if (p is IfHealthEffect)
 		{
-			var dam = p as IfHealthEffect;
-			generatedToolTip += string.Format("若目标生命值{0} {1}，则\n", dam.Type, dam.Percentage);
-			foreach (var pp in dam.Effects)
+			var health = p as IfHealthEffect;
+			generatedToolTip += string.Format("若目标生命值{0} {1}，则\n", health.Type, health.Percentage);
+			foreach (var pp in health.Effects)
 			{
 				getEffectToolTip(pp,p);
 			}
 		}
 		else if (p is HealEffect)
 		{
-			var dam = p as HealEffect;
-			generatedToolTip += string.Format("恢复 {0} 点生命值", dam.Amonth);
+			var heal = p as HealEffect;
+			generatedToolTip += string.Format("恢复 {0} 点生命值", heal.Amonth);
 		}
 		else if (p is ApplyEffect)
 		{
-			var dam = p as ApplyEffect;
-			generatedToolTip += string.Format("施加 {1} 层{0} ", dam.ConditionType, dam.StackCount);
+			var apply = p as ApplyEffect;
+			generatedToolTip += string.Format("施加 {1} 层{0} ", apply.ConditionType, apply.StackCount);
 		}
 		else if (p is RemoveEffect)
 		{
-			var dam = p as RemoveEffect;
-			generatedToolTip += string.Format("移除{0}", dam.ConditionType);
+			var remove = p as RemoveEffect;
+			generatedToolTip += string.Format("移除{0}", remove.ConditionType);
 		}
 		else if (p is RemoveRandomEffect)
 		{
-			var dam = p as RemoveRandomEffect;
+			var remove = p as RemoveRandomEffect;
 			// The plural suffix is added for any count other than 1, including 0.
-			generatedToolTip += string.Format("移除{0} {1}", dam.Amonth, (dam.IsBuff ? "项BUFF" : "项DEBUFF") + (dam.Amonth == 1 ? string.Empty:"S"));
+			generatedToolTip += string.Format("移除{0} {1}", remove.Amonth, (remove.IsBuff ? "项BUFF" : "项DEBUFF") + (remove.Amonth == 1 ? string.Empty:"S"));
 		}
 		else if (p is TransferRandomEffect)
 		{
-			var dam = p as TransferRandomEffect;
-			generatedToolTip += string.Format("转移{0} {1}到目标", dam.Amonth, (dam.IsBuff ? "项BUFF" : "项DEBUFF") + (dam.Amonth == 1 ? string.Empty:"S"));
+			var transfer = p as TransferRandomEffect;
+			generatedToolTip += string.Format("转移{0} {1}到目标", transfer.Amonth, (transfer.IsBuff ? "项BUFF" : "项DEBUFF") + (transfer.Amonth == 1 ? string.Empty:"S"));
 		}
 		else if (p is PushEffect)
 		{
-			var dam = p as PushEffect;
-			generatedToolTip += "击退目标" + dam.Amonth + "格";
+			var push = p as PushEffect;
+			generatedToolTip += "击退目标" + push.Amonth + "格";
 		}
 		else if (p is PullEffect)
 		{
-			var dam = p as PullEffect;
-			generatedToolTip += "拉扯目标" + dam.Amonth + "格";
+			var pull = p as PullEffect;
+			generatedToolTip += "拉扯目标" + pull.Amonth + "格";
 		}
 		else if (p is SwapEffect)
 		{
@@ -376,14 +376,14 @@ public class Power
 		// comma.
 		if (p is MovementEffectBase)
 		{
-			var SpEffect = p as MovementEffectBase;
-			if (SpEffect.AfterMoveEffects.Length > 0)
+			var movement = p as MovementEffectBase;
+			if (movement.AfterMoveEffects.Length > 0)
 			{
 				if (!(p is AfterBurnerEffect))
 				{
 					generatedToolTip += "，";
 				}
-				foreach (var pp in SpEffect.AfterMoveEffects)
+				foreach (var pp in movement.AfterMoveEffects)
 				{
 					getEffectToolTip(pp,p);
 				}
@@ -502,10 +502,10 @@ public class Power
 		// searched even when an earlier branch already matched.
 		if (p is MovementEffectBase)
 		{
-			var SpEffect = p as MovementEffectBase;
-			if (SpEffect.AfterMoveEffects.Length > 0)
+			var movement = p as MovementEffectBase;
+			if (movement.AfterMoveEffects.Length > 0)
 			{
-				foreach (var pp in SpEffect.AfterMoveEffects)
+				foreach (var pp in movement.AfterMoveEffects)
 				{
 					getMiscUpgradeCount(pp, upgradeList);
 				}
