@@ -414,12 +414,12 @@ public class Power
 		List<int> upgradeList = new List<int>();
 		foreach (var p in Effects)
 		{
-			getMiscUpgradeCount(p, upgradeList);
+			getMiscUpgradeNos(p, upgradeList);
 		}
 		return upgradeList;
 	}
 
-	private void getMiscUpgradeCount(EffectBase p, List<int> upgradeList)
+	private void getMiscUpgradeNos(EffectBase p, List<int> upgradeList)
 	{
 		if (p is DamageEffect)
 		{
@@ -428,14 +428,14 @@ public class Power
 			{
 				foreach (var pp in dam.CriticalEffects)
 				{
-					getMiscUpgradeCount(pp, upgradeList);
+					getMiscUpgradeNos(pp, upgradeList);
 				}
 			}
 			if (dam.HitEffects.Length > 0)
 			{
 				foreach (var pp in dam.HitEffects)
 				{
-					getMiscUpgradeCount(pp, upgradeList);
+					getMiscUpgradeNos(pp, upgradeList);
 				}
 			}
 		}
@@ -443,7 +443,7 @@ public class Power
 		{
 			foreach (var pp in (p as IfConditionEffect).Effects)
 			{
-				getMiscUpgradeCount(pp, upgradeList);
+				getMiscUpgradeNos(pp, upgradeList);
 			}
 		}
 		else if (p is IfHealthEffect)
@@ -461,7 +461,7 @@ public class Power
 			}
 			foreach (var pp in health.Effects)
 			{
-				getMiscUpgradeCount(pp, upgradeList);
+				getMiscUpgradeNos(pp, upgradeList);
 			}
 		}
 		else if (p is IfUpgradeEffect)
@@ -473,14 +473,14 @@ public class Power
 			}
 			foreach (var pp in upgrade.Effects)
 			{
-				getMiscUpgradeCount(pp, upgradeList);
+				getMiscUpgradeNos(pp, upgradeList);
 			}
 		}
 		else if (p is IfRaceEffect)
 		{
 			foreach (var pp in (p as IfRaceEffect).Effects)
 			{
-				getMiscUpgradeCount(pp, upgradeList);
+				getMiscUpgradeNos(pp, upgradeList);
 			}
 		}
 		else if (p is EffectBaseWithCastChance)
@@ -507,7 +507,7 @@ public class Power
 			{
 				foreach (var pp in movement.AfterMoveEffects)
 				{
-					getMiscUpgradeCount(pp, upgradeList);
+					getMiscUpgradeNos(pp, upgradeList);
 				}
 			}
 		}
